@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Rewards
+{
+	public enum RewardState
+	{
+		Unrewarded,
+		PartiallyRewarded,
+		FullyRewarded
+	}
+}

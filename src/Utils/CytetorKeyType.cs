@@ -1,0 +1,12 @@
+namespace Utils
+{
+	public enum CytetorKeyType
+	{
+		Digit,
+		Vowel,
+		Consonant,
+		Control,
+		Punctuation,
+		DigitLetter
+	}
+}
