@@ -8,6 +8,7 @@
  * last load set.
  */
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -117,6 +118,26 @@ public partial class WordElement
         {
             LoadRiddleElements();
         }
+    }
+
+    /// <summary>
+    /// Makes the next spell image the current element, in LoadRiddle's order (shortest word
+    /// first); after the last one the Words scene is loaded, as at the end of the ordered mode.
+    /// </summary>
+    private void LoadRiddleElements()
+    {
+        List<CytetorSpellImages> riddles = dict.cytetorLanguage.SpellImages.OrderBy(x => x.Word.Length).ToList();
+        if (currentElement >= riddles.Count)
+        {
+            SceneManager.LoadScene("Words");
+            return;
+        }
+
+        word = riddles[currentElement].Word;
+        imageName = riddles[currentElement].ImageName;
+        imagePath = "Images/" + imageName;
+        image = Resources.Load<Sprite>(imagePath);
+        currentElement++;
     }
 
     private void LoadElementsInOrder()

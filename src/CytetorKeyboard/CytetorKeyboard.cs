@@ -13,7 +13,7 @@ namespace CytetorKeyboard
 {
     public class CytetorKeyboard : MonoBehaviour
     {
-        public static KeyCode[] SecondaryKeyCodes;
+        public static KeyCode[] SecondaryKeyCodes = CzechSpecialKeys.SecondaryKeyCodes;
 
         [SerializeField] private Material redKey;
         [SerializeField] private Material blueKey;

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using Utils;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using Utils.JsonHandlers;
 
 namespace Rewards
 {

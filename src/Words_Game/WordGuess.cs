@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CytetorKeyboard;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Interactors;
 using Utils;
 
 namespace Activities.First_Exercise

@@ -7,7 +7,6 @@ using Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using CytetorKeyboard;
 
 namespace Activities.First_Exercise
 {

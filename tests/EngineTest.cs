@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is global: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test on a fresh engine with its own saved preferences, and keeps what it prints.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
+    protected readonly StringWriter printed = new StringWriter();
+
+    protected EngineTest()
+    {
+        Directory.CreateDirectory(folder);
+        Host.Reset(Path.Combine(folder, "PlayerPrefs.json"));
+        Host.Out = printed;
+    }
+
+    public void Dispose()
+    {
+        Host.Reset(Path.Combine(folder, "PlayerPrefs.json"));
+        Host.Out = Console.Out;
+        Directory.Delete(folder, true);
+    }
+}
