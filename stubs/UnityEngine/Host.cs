@@ -170,7 +170,7 @@ namespace UnityEngine
             for (int i = 0; i < Input.down.Length + Input.up.Length; i++)
             {
                 Event.current = i < Input.down.Length
-                    ? new Event { type = EventType.KeyDown, keyCode = Input.down[i], character = i < text.Length ? text[i] : '\0' }
+                    ? new Event { type = EventType.KeyDown, keyCode = Input.down[i], character = i < Input.inputString.Length ? Input.inputString[i] : '\0' }
                     : new Event { type = EventType.KeyUp, keyCode = Input.up[i - Input.down.Length] };
                 Send(running, "OnGUI");
             }
