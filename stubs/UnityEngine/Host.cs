@@ -378,8 +378,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToList())
             {
-                behaviour.coroutines.ForEach(c => c.done = true);
-                behaviour.coroutines.Clear();
+                StopCoroutines(behaviour);
                 Disable(behaviour);
             }
             foreach (Transform child in gameObject.transform.children.ToList())
@@ -389,6 +388,15 @@ namespace UnityEngine
                     Deactivated(child.gameObject);
                 }
             }
+        }
+
+        /// <summary>
+        /// A behaviour's coroutines end with it.
+        /// </summary>
+        private static void StopCoroutines(MonoBehaviour behaviour)
+        {
+            behaviour.coroutines.ForEach(c => c.done = true);
+            behaviour.coroutines.Clear();
         }
 
         internal static void Destroy(Object obj)
@@ -411,7 +419,7 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour behaviour)
                 {
-                    behaviour.coroutines.ForEach(c => c.done = true);
+                    StopCoroutines(behaviour);
                     Disable(behaviour);
                     behaviours.Remove(behaviour);
                 }
@@ -433,7 +441,7 @@ namespace UnityEngine
                 component.destroyed = true;
                 if (component is MonoBehaviour behaviour)
                 {
-                    behaviour.coroutines.ForEach(c => c.done = true);
+                    StopCoroutines(behaviour);
                     behaviours.Remove(behaviour);
                 }
             }
