@@ -132,6 +132,10 @@ namespace UnityEngine
         Comma,
         Period,
         Slash,
-        LessThan
+        LessThan,
+        Backslash,
+        Backspace,
+        CapsLock,
+        Space
     }
 }
