@@ -38,9 +38,11 @@ public static class Commands
     {
         GameObject sceneRoot = Host.RootObjects.LastOrDefault();
         bool running = Command(line);
-        // A scene loaded by the command is shown after its first frame, as the engine draws it.
+        // A scene loaded by the command is shown after its first frames, as the engine draws it:
+        // the second starts what the first one's Start methods added, such as key choosers.
         if (running && (object)sceneRoot != null && !sceneRoot)
         {
+            Host.Frame();
             Host.Frame();
         }
         return running && !Host.QuitRequested;
@@ -120,7 +122,7 @@ public static class Commands
         TMP_Text text = gameObject.GetComponent<TMP_Text>();
         if (text != null && text.enabled)
         {
-            shown.Add("\"" + text.text + "\"");
+            shown.Add("\"" + text.text + "\"" + Look(text));
         }
         TMP_InputField field = gameObject.GetComponent<TMP_InputField>();
         if (field != null)
@@ -130,7 +132,7 @@ public static class Commands
         Image image = gameObject.GetComponent<Image>();
         if (image != null && image.enabled)
         {
-            shown.Add("image " + (image.sprite == null ? "none" : image.sprite.name) + " alpha " + Number(image.color.a));
+            shown.Add("image " + (image.sprite == null ? "none" : image.sprite.name) + " alpha " + Number(image.color.a) + Look(image));
         }
         TMP_Dropdown dropdown = gameObject.GetComponent<TMP_Dropdown>();
         if (dropdown != null)
@@ -140,7 +142,7 @@ public static class Commands
         Button button = gameObject.GetComponent<Button>();
         if (button != null)
         {
-            shown.Add(button.interactable ? "button" : "button, not interactable");
+            shown.Add(Interactable(button) ? "button" : "button, not interactable");
         }
         CanvasGroup group = gameObject.GetComponent<CanvasGroup>();
         if (group != null)
@@ -158,13 +160,23 @@ public static class Commands
         }
     }
 
+    /// <summary>
+    /// A graphic's colour where it is not white, and its material where it has one.
+    /// </summary>
+    private static string Look(Graphic graphic)
+    {
+        Color color = graphic.color;
+        string look = color.r == 1 && color.g == 1 && color.b == 1 ? "" : $" color #{(int)Math.Round(color.r * 255):X2}{(int)Math.Round(color.g * 255):X2}{(int)Math.Round(color.b * 255):X2}";
+        return look + (graphic.material == null ? "" : " material " + graphic.material.name);
+    }
+
     private static string Number(float value)
     {
         return value.ToString("0.##", CultureInfo.InvariantCulture);
     }
 
     /// <summary>
-    /// Runs the listeners of an active, interactable button, then a frame.
+    /// Runs the listeners of an active button that takes clicks, then a frame.
     /// </summary>
     private static void Click(string path)
     {
@@ -173,7 +185,7 @@ public static class Commands
         {
             return;
         }
-        if (!button.interactable)
+        if (!Interactable(button))
         {
             Host.Out.WriteLine(path + " can't be clicked");
         }
@@ -182,6 +194,19 @@ public static class Commands
             button.onClick.Invoke();
         }
         Host.Frame();
+    }
+
+    /// <summary>
+    /// A button takes clicks where it is interactable and no canvas group above it is not.
+    /// </summary>
+    private static bool Interactable(Button button)
+    {
+        bool interactable = button.interactable;
+        for (Transform transform = button.transform; transform != null; transform = transform.parent)
+        {
+            interactable &= transform.GetComponent<CanvasGroup>()?.interactable ?? true;
+        }
+        return interactable;
     }
 
     /// <summary>

@@ -392,6 +392,11 @@ namespace Activities.First_Exercise
 					}
 					else
 					{
+						if (randomIndex >= randomOrder.Count - 1)
+						{
+							StartCoroutine(WaitForNextLetter(true));
+							return;
+						}
 						randomIndex++;
 						currentIndex = randomOrder[randomIndex];
 					}
@@ -401,7 +406,7 @@ namespace Activities.First_Exercise
 						key = dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value;
 						thirdKey = dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex + 1).Value;
 						followUpKey = false;
-						if (random && randomIndex >= randomOrder.Count - 1 || key.KeyType != CytetorKeyType.Consonant && key.KeyType != CytetorKeyType.Vowel && thirdKey.KeyType != CytetorKeyType.Consonant && thirdKey.KeyType != CytetorKeyType.Vowel)
+						if (key.KeyType != CytetorKeyType.Consonant && key.KeyType != CytetorKeyType.Vowel && thirdKey.KeyType != CytetorKeyType.Consonant && thirdKey.KeyType != CytetorKeyType.Vowel)
 						{
 							StartCoroutine(WaitForNextLetter(true));
 							return;
