@@ -138,8 +138,130 @@ public class LettersGameTests : EngineTest
         Assert.NotNull(GameObject.Find("B/Key Border(Clone)"));
     }
 
-    private static void Play(string game, string option)
+    [Fact]
+    public void CzechExplorerShowsANumberRowLetterAndALetterTypedAsItsAccentedPartner()
     {
+        Play("Explorer", "Lowercase", "cs_CZ");
+        Assert.Equal("š", Text("Alpha3/Name"));
+        Assert.Equal("3", Text("Alpha3/Digit"));
+
+        Commands.Run("key Alpha3 š");
+        Assert.Equal("š", Text("Letter"));
+        Assert.Equal("Images/snek", GameObject.Find("Picture").GetComponent<Image>().sprite.name);
+        Assert.Contains("audio: Audio/cs_CZ/Jakub/š_snek", printed.ToString());
+
+        Commands.Run("wait 2");
+        Commands.Run("key C č");
+        Assert.Equal("č", Text("Letter"));
+        Assert.Equal("Images/cepice", GameObject.Find("Picture").GetComponent<Image>().sprite.name);
+        Commands.Run("wait 2");
+        Commands.Run("key Y z");
+        Assert.Equal("z", Text("Letter"));
+        Assert.DoesNotContain("Exception", printed.ToString());
+    }
+
+    [Fact]
+    public void CzechAlphabeticallyFollowsEachLetterWithItsAccentedPartnerAndHWithCh()
+    {
+        Play("Alphabetically", "Uppercase", "cs_CZ");
+        string[] steps =
+        {
+            "type a", "key A á", "type b", "type c", "key Alpha4 č", "type d", "key D ď", "type e", "key E é", "type f",
+            "type g", "type h", "type ch", "type i", "key I í", "type j", "type k", "type l", "type m", "type n",
+            "key N ň", "type o", "key O ó", "type p", "type q", "type r", "key Alpha5 ř", "type s", "key Alpha3 š",
+            "type t", "key T ť", "type u", "key U ú", "type v", "type w", "type x", "key Z y", "key Z ý", "key Y z",
+            "key Alpha6 ž"
+        };
+        foreach (string step in steps)
+        {
+            Commands.Run(step);
+            Commands.Run("wait 2");
+        }
+
+        Assert.Equal("a á b c č d ď e é f g h ch i í j k l m n ň o ó p q r ř s š t ť u ú v w x y ý z ž", string.Join(" ", Played("cs_CZ/Jakub")));
+        Assert.Equal("Letters", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void CzechAlphabeticallyRefusesAPlainLetterForItsPartnerAndAPartnerForItsPlainLetter()
+    {
+        Play("Alphabetically", "Lowercase", "cs_CZ");
+        Commands.Run("type a");
+        Commands.Run("wait 2");
+        Assert.NotNull(GameObject.Find("Plus/Key Border(Clone)"));
+        Commands.Run("type a");
+        Commands.Run("wait 2");
+        Commands.Run("key A á");
+        Commands.Run("wait 2");
+        Commands.Run("type b");
+        Commands.Run("wait 2");
+        Commands.Run("key C č");
+        Commands.Run("wait 2");
+        Commands.Run("key Alpha4 č");
+
+        Assert.Equal("a á b", string.Join(" ", Played("cs_CZ/Jakub")));
+        Assert.NotNull(GameObject.Find("C/Key Border(Clone)"));
+    }
+
+    [Fact]
+    public void CzechRandomAsksEveryLetterOnceWithTheNumberRowLettersAndChThenReturnsToLetters()
+    {
+        Play("Random", "Uppercase", "cs_CZ");
+        for (int round = 0; round < 40 && SceneManager.GetActiveScene().name == "Letters Game"; round++)
+        {
+            foreach (string command in new[] { "type abcdefghijklmnopqrstuvwx", "key Z y", "key Y z", "key Alpha3 š", "key Alpha4 č", "key Alpha5 ř", "key Alpha6 ž", "wait 2" })
+            {
+                Commands.Run(command);
+            }
+        }
+
+        string[] played = Played("cs_CZ/Jakub");
+        Assert.Equal("a b c ch d e f g h i j k l m n o p q r s t u v w x y z č ř š ž", string.Join(" ", played.OrderBy(l => l, System.StringComparer.Ordinal)));
+        Assert.Equal("ch", played[System.Array.IndexOf(played, "c") + 1]);
+        Assert.Equal("Letters", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void CzechFindKeyAsksForTheAccentedPartnerAfterItsLetter()
+    {
+        Play("Find Key", "Uppercase", "cs_CZ");
+        TextMeshProUGUI letter = GameObject.Find("Letter").GetComponent<TextMeshProUGUI>();
+        Commands.Run("type a");
+        Commands.Run("wait 2");
+        Assert.Equal("Á", letter.text);
+        Assert.Equal(Color.grey, letter.color);
+
+        Commands.Run("key A á");
+        Assert.Equal(Color.black, letter.color);
+        Assert.Equal("Images/pav", GameObject.Find("Picture").GetComponent<Image>().sprite.name);
+        Commands.Run("wait 2");
+        Assert.Equal("B", letter.text);
+    }
+
+    [Fact]
+    public void CzechChooseKeyTakesANumberRowLetterButNotADigit()
+    {
+        Play("Choose Key", "Lowercase", "cs_CZ");
+        Commands.Run("click Alpha1/Digit");
+        Assert.Contains("no active Button Alpha1/Digit", printed.ToString());
+
+        Commands.Run("click Alpha3/Digit");
+        Commands.Run("key Alpha4 č");
+        Assert.DoesNotContain("audio:", printed.ToString());
+        Commands.Run("key Alpha3 š");
+        Assert.Equal("š", Text("Letter"));
+        Assert.Contains("audio: Audio/cs_CZ/Jakub/š_snek", printed.ToString());
+    }
+
+    private string[] Played(string voice)
+    {
+        return Regex.Matches(printed.ToString(), "audio: Audio/" + voice + "/(.+?)_").Select(m => m.Groups[1].Value).ToArray();
+    }
+
+    private static void Play(string game, string option, string language = "en_US")
+    {
+        PlayerPrefs.SetString("language", language);
+        PlayerPrefs.SetString("voice", language == "cs_CZ" ? "Jakub" : "Cameron");
         Scenes.Start();
         foreach (string command in new[] { "click Start", "click Letters", "click " + game, "click " + option })
         {

@@ -8,11 +8,8 @@ namespace Activities
     {
         public static KeyCode[] LetterNumberKeyCodes =
         {
-            KeyCode.Q, KeyCode.W, KeyCode.E, KeyCode.R, KeyCode.T, KeyCode.Y, KeyCode.U, KeyCode.I, KeyCode.O,
-            KeyCode.P, KeyCode.A,
-            KeyCode.S, KeyCode.D, KeyCode.F, KeyCode.G, KeyCode.H, KeyCode.J, KeyCode.K, KeyCode.L, KeyCode.Semicolon,
-            KeyCode.Z, KeyCode.X,
-            KeyCode.C, KeyCode.V, KeyCode.B, KeyCode.N, KeyCode.M, KeyCode.Comma, KeyCode.Period, KeyCode.Slash
+            KeyCode.Alpha2, KeyCode.Alpha3, KeyCode.Alpha4, KeyCode.Alpha5, KeyCode.Alpha6, KeyCode.Alpha7,
+            KeyCode.Alpha8, KeyCode.Alpha9, KeyCode.Alpha0
         };
 
         public static KeyCode[] NumberKeyCodes =

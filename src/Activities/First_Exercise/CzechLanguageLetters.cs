@@ -188,7 +188,7 @@ namespace Activities.First_Exercise
             {
                 if (!chooseKey && clicked == dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Key)
                 {
-                    if (!dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value.SpecialContent.Equals(inputString))
+                    if (!dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value.SpecialContent.Equals(inputString.ToUpper()))
                     {
                         return false;
                     }
@@ -219,7 +219,7 @@ namespace Activities.First_Exercise
                 if (!string.IsNullOrEmpty(dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value.SpecialContent))
                 {
 
-                    if (dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value.SpecialContent.Equals(inputString) && !comboOnly)
+                    if (dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value.SpecialContent.Equals(inputString.ToUpper()) && !comboOnly)
                     {
 
                         return false;
@@ -318,6 +318,11 @@ namespace Activities.First_Exercise
                     }
                     else
                     {
+                        if (randomIndex >= randomOrder.Count - 1)
+                        {
+                            StartCoroutine(WaitForNextLetter(true));
+                            return;
+                        }
                         randomIndex++;
                         currentIndex = randomOrder[randomIndex];
                     }
@@ -339,9 +344,8 @@ namespace Activities.First_Exercise
 
                     followUpKey = false;
 
-                    // když je konec seznamu randomů nebo je currentElement jiného typu než VOWEL, consonant nebo digit Letter tak se ihned end
-                    if((random && randomIndex >= randomOrder.Count - 1) ||
-                        (currentElement.KeyType != CytetorKeyType.Consonant && currentElement.KeyType != CytetorKeyType.Vowel) && nextElement.KeyType != CytetorKeyType.DigitLetter)
+                    // když je currentElement jiného typu než VOWEL, consonant nebo digit Letter tak se ihned end
+                    if((currentElement.KeyType != CytetorKeyType.Consonant && currentElement.KeyType != CytetorKeyType.Vowel) && nextElement.KeyType != CytetorKeyType.DigitLetter)
                     {
                         StartCoroutine(WaitForNextLetter(true));
                         return;
