@@ -86,7 +86,7 @@ public class LettersGameTests : EngineTest
             Commands.Run("wait 2");
         }
 
-        string[] played = Regex.Matches(printed.ToString(), "audio: Audio/en_US/Cameron/(.)_").Select(m => m.Groups[1].Value).ToArray();
+        string[] played = Played("en_US/Cameron");
         Assert.Equal("abcdefghijklmnopqrstuvwxyz", string.Concat(played.OrderBy(l => l)));
         Assert.NotEqual("abcdefghijklmnopqrstuvwxyz", string.Concat(played));
         Assert.Equal("Letters", SceneManager.GetActiveScene().name);
