@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,14 @@ public abstract class EngineTest : IDisposable
         Directory.CreateDirectory(folder);
         Host.Reset(Path.Combine(folder, "PlayerPrefs.json"));
         Host.Out = printed;
+    }
+
+    /// <summary>
+    /// The text that the object at the path shows.
+    /// </summary>
+    protected static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
     }
 
     public void Dispose()

@@ -269,9 +269,4 @@ public class LettersGameTests : EngineTest
         }
         Assert.Equal("Letters Game", SceneManager.GetActiveScene().name);
     }
-
-    private static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
-    }
 }
