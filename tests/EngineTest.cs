@@ -23,6 +23,16 @@ public abstract class EngineTest : IDisposable
     }
 
     /// <summary>
+    /// Starts the game in the language, with the voice that Settings saves for it.
+    /// </summary>
+    protected static void Start(string language)
+    {
+        PlayerPrefs.SetString("language", language);
+        PlayerPrefs.SetString("voice", language == "cs_CZ" ? "Jakub" : "Cameron");
+        Scenes.Start();
+    }
+
+    /// <summary>
     /// The text that the object at the path shows.
     /// </summary>
     protected static string Text(string path)

@@ -260,9 +260,7 @@ public class LettersGameTests : EngineTest
 
     private static void Play(string game, string option, string language = "en_US")
     {
-        PlayerPrefs.SetString("language", language);
-        PlayerPrefs.SetString("voice", language == "cs_CZ" ? "Jakub" : "Cameron");
-        Scenes.Start();
+        Start(language);
         foreach (string command in new[] { "click Start", "click Letters", "click " + game, "click " + option })
         {
             Commands.Run(command);

@@ -262,9 +262,7 @@ public class WordsGameTests : EngineTest
 
     private static void Play(string language, params string[] commands)
     {
-        PlayerPrefs.SetString("language", language);
-        PlayerPrefs.SetString("voice", language == "cs_CZ" ? "Jakub" : "Cameron");
-        Scenes.Start();
+        Start(language);
         foreach (string command in new[] { "click Start", "click Words" }.Concat(commands))
         {
             Commands.Run(command);
