@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine's state is global: tests run one at a time.
@@ -38,6 +41,21 @@ public abstract class EngineTest : IDisposable
     protected static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
+    }
+
+    /// <summary>
+    /// The names of the clips played since the last call, without the language and voice folders.
+    /// </summary>
+    protected string[] Played()
+    {
+        string[] played = Regex.Matches(printed.ToString(), "audio: Audio/[^/]+/[^/]+/(.+)").Select(m => m.Groups[1].Value.TrimEnd('\r')).ToArray();
+        printed.GetStringBuilder().Clear();
+        return played;
+    }
+
+    protected static string Sprite(string path)
+    {
+        return GameObject.Find(path).GetComponent<Image>().sprite?.name;
     }
 
     public void Dispose()

@@ -235,13 +235,6 @@ public class WordsGameTests : EngineTest
     /// <summary>
     /// The sounds played since the last call, by name.
     /// </summary>
-    private string[] Played()
-    {
-        string[] played = Regex.Matches(printed.ToString(), "audio: Audio/[^/]+/[^/]+/(.+)").Select(m => m.Groups[1].Value.TrimEnd('\r')).ToArray();
-        printed.GetStringBuilder().Clear();
-        return played;
-    }
-
     private static string[] Cards()
     {
         return Enumerable.Range(1, GameObject.Find("Riddle Images").transform.childCount).Select(i => "Riddle Element " + i).ToArray();
@@ -253,11 +246,6 @@ public class WordsGameTests : EngineTest
     private static string Shown()
     {
         return Regex.Replace(Text("Word"), "<[^>]+>", "").ToLower();
-    }
-
-    private static string Sprite(string path)
-    {
-        return GameObject.Find(path).GetComponent<Image>().sprite?.name;
     }
 
     private static void Play(string language, params string[] commands)
