@@ -26,13 +26,18 @@ public abstract class EngineTest : IDisposable
     }
 
     /// <summary>
-    /// Starts the game in the language, with the voice that Settings saves for it.
+    /// Starts the game in the language, with the voice that Settings saves for it, clicks Start and
+    /// the games menu, then runs the commands.
     /// </summary>
-    protected static void Start(string language)
+    protected static void PlayFrom(string language, string menu, params string[] commands)
     {
         PlayerPrefs.SetString("language", language);
         PlayerPrefs.SetString("voice", language == "cs_CZ" ? "Jakub" : "Cameron");
         Scenes.Start();
+        foreach (string command in new[] { "click Start", "click " + menu }.Concat(commands))
+        {
+            Commands.Run(command);
+        }
     }
 
     /// <summary>

@@ -260,11 +260,7 @@ public class LettersGameTests : EngineTest
 
     private static void Play(string game, string option, string language = "en_US")
     {
-        Start(language);
-        foreach (string command in new[] { "click Start", "click Letters", "click " + game, "click " + option })
-        {
-            Commands.Run(command);
-        }
+        PlayFrom(language, "Letters", "click " + game, "click " + option);
         Assert.Equal("Letters Game", SceneManager.GetActiveScene().name);
     }
 }

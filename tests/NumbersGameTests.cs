@@ -10,7 +10,7 @@ public class NumbersGameTests : EngineTest
     [Fact]
     public void SequenceShowsOneToNineInOrderWithTheirKeysLitAndPlaysEachTypedNumberThenReturnsToNumbers()
     {
-        Play("en_US", "click Sequence", "click Keys Shown");
+        PlayFrom("en_US", "Numbers", "click Sequence", "click Keys Shown");
         for (int number = 1; number <= 9; number++)
         {
             Assert.Equal("Images/dice" + Numbers[number - 1], Sprite("Picture"));
@@ -26,7 +26,7 @@ public class NumbersGameTests : EngineTest
     [Fact]
     public void RandomAsksEachNumberOnceThenReturnsToNumbers()
     {
-        Play("en_US", "click Random", "click Keys Hidden");
+        PlayFrom("en_US", "Numbers", "click Random", "click Keys Hidden");
         string asked = "";
         for (int step = 0; step < 9; step++)
         {
@@ -43,7 +43,7 @@ public class NumbersGameTests : EngineTest
     [Fact]
     public void ChooseShowsTheClickedKeysNumberAndTakesAnotherOnlyOnceItIsTyped()
     {
-        Play("en_US", "click Choose", "click Keys Shown");
+        PlayFrom("en_US", "Numbers", "click Choose", "click Keys Shown");
         Assert.Null(Sprite("Picture"));
         Commands.Run("click Alpha3/Digit");
         Assert.Equal("Images/dicethree", Sprite("Picture"));
@@ -64,7 +64,7 @@ public class NumbersGameTests : EngineTest
     [Fact]
     public void AWrongNumberOrTheSameNumberTypedAgainBeforeTheNextPictureDoesNothing()
     {
-        Play("en_US", "click Sequence", "click Keys Hidden");
+        PlayFrom("en_US", "Numbers", "click Sequence", "click Keys Hidden");
         Commands.Run("type 2");
         Assert.Equal("", Text("Number"));
         Commands.Run("type 1");
@@ -79,7 +79,7 @@ public class NumbersGameTests : EngineTest
     [Fact]
     public void CzechNumbersAreTypedWithShiftOnTheLetterKeysAndCountToNine()
     {
-        Play("cs_CZ", "click Sequence", "click Keys Shown");
+        PlayFrom("cs_CZ", "Numbers", "click Sequence", "click Keys Shown");
         Assert.NotNull(GameObject.Find("LeftShift/Key Border(Clone)"));
         Commands.Run("key Alpha1 1");
         Commands.Run("wait 2");
@@ -93,14 +93,5 @@ public class NumbersGameTests : EngineTest
         }
         Assert.Equal(new[] { "jedna", "dva", "tři", "čtyři", "pět", "šest", "sedm", "osm", "devět" }, Played());
         Assert.Equal("Numbers", SceneManager.GetActiveScene().name);
-    }
-
-    private static void Play(string language, params string[] commands)
-    {
-        Start(language);
-        foreach (string command in new[] { "click Start", "click Numbers" }.Concat(commands))
-        {
-            Commands.Run(command);
-        }
     }
 }

@@ -11,7 +11,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void AlphabeticallyTypesEachPicturesWordLetterByLetterThenPlaysItAndShowsTheNextPicture()
     {
-        Play("en_US", "click Alphabetically", "click Uppercase");
+        PlayFrom("en_US", "Words", "click Alphabetically", "click Uppercase");
         Assert.Equal("Images/apple", Sprite("Picture"));
         Assert.Equal("APPLE", Text("Word"));
         Assert.Equal(Color.grey, GameObject.Find("Word").GetComponent<TextMeshProUGUI>().color);
@@ -34,7 +34,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void SkipMovesToTheNextPictureAndAfterTheLastOneTheGameReturnsToWords()
     {
-        Play("en_US", "click Alphabetically", "click Lowercase");
+        PlayFrom("en_US", "Words", "click Alphabetically", "click Lowercase");
         for (int picture = 0; picture < 25; picture++)
         {
             Commands.Run("click Skip");
@@ -50,7 +50,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void CzechAlphabeticallyShowsEachAccentedPartnerAfterItsLetterAndChAfterHAsOneSound()
     {
-        Play("cs_CZ", "click Alphabetically", "click Lowercase");
+        PlayFrom("cs_CZ", "Words", "click Alphabetically", "click Lowercase");
         string pictures = "";
         for (int step = 0; step < 60 && SceneManager.GetActiveScene().name == "Words Game"; step++)
         {
@@ -76,7 +76,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void ChooseWordHasAButtonForEachPictureWhoseWordIsTypedThenTheGameReturnsToChooseWord()
     {
-        Play("en_US", "click Choose");
+        PlayFrom("en_US", "Words", "click Choose");
         Assert.Equal(36, GameObject.Find("Canvas").GetComponentsInChildren<SetElement>().Length);
 
         Commands.Run("click cat");
@@ -92,7 +92,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void OneMissingTakesOnlyTheMissingLetterThenPlaysTheWord()
     {
-        Play("en_US", "click One Missing", "click umbrella");
+        PlayFrom("en_US", "Words", "click One Missing", "click umbrella");
         string shown = Shown();
         Assert.Equal(8, shown.Length);
         Assert.Single(shown, '_');
@@ -111,7 +111,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void TwoMissingTakesBothMissingLettersInTurnThenPlaysTheWord()
     {
-        Play("en_US", "click Two Missing", "click tiger");
+        PlayFrom("en_US", "Words", "click Two Missing", "click tiger");
         string shown = Shown();
         Assert.Equal(2, shown.Count(c => c == '_'));
         char first = "tiger"[shown.IndexOf('_')], second = "tiger"[shown.LastIndexOf('_')];
@@ -130,7 +130,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void CzechChCountsAsOneLetterInOneAndTwoMissing()
     {
-        Play("cs_CZ", "click One Missing", "click chleba");
+        PlayFrom("cs_CZ", "Words", "click One Missing", "click chleba");
         for (int tries = 0; tries < 60 && Shown() != "_leba"; tries++)
         {
             Commands.Run("click Back Button");
@@ -168,7 +168,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void TypeMasterHidesTheWordAndShowsEachRightLetterAsItIsTyped()
     {
-        Play("en_US", "click Type Master", "click fish");
+        PlayFrom("en_US", "Words", "click Type Master", "click fish");
         Assert.Equal("", Shown());
         Commands.Run("wait 0.1");
         Commands.Run("type x");
@@ -185,7 +185,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void RiddleShowsEachRightLettersCardThenTheSolvedWordsPictureAndGoesThroughTheWordsShortestFirst()
     {
-        Play("en_US", "click Riddle");
+        PlayFrom("en_US", "Words", "click Riddle");
         Assert.Equal(new[] { "Images/cat", "Images/owl", "Images/whale" }, Cards().Select(card => Sprite(card + "/Riddle Image")));
         Assert.Equal(new[] { "C", "O", "W" }, Cards().Select(card => Text(card + "/Letter Text")));
         Assert.Equal(0, GameObject.Find("Target Word").GetComponent<Image>().color.a);
@@ -219,7 +219,7 @@ public class WordsGameTests : EngineTest
     [Fact]
     public void CzechRiddleTakesANumberRowLetterWithItsLettersPicture()
     {
-        Play("cs_CZ", "click Riddle", "click Skip", "click Skip", "click Skip");
+        PlayFrom("cs_CZ", "Words", "click Riddle", "click Skip", "click Skip", "click Skip");
         Assert.Equal("KOČKA", string.Concat(Cards().Select(card => Text(card + "/Letter Text"))));
         Assert.Equal("Images/cepice", Sprite("Riddle Element 3/Riddle Image"));
         foreach (string key in new[] { "K k", "O o", "Alpha4 č", "K k", "A a" })
@@ -246,14 +246,5 @@ public class WordsGameTests : EngineTest
     private static string Shown()
     {
         return Regex.Replace(Text("Word"), "<[^>]+>", "").ToLower();
-    }
-
-    private static void Play(string language, params string[] commands)
-    {
-        Start(language);
-        foreach (string command in new[] { "click Start", "click Words" }.Concat(commands))
-        {
-            Commands.Run(command);
-        }
     }
 }
