@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -34,7 +35,12 @@ public abstract class EngineTest : IDisposable
         PlayerPrefs.SetString("language", language);
         PlayerPrefs.SetString("voice", language == "cs_CZ" ? "Jakub" : "Cameron");
         Scenes.Start();
-        foreach (string command in new[] { "click Start", "click " + menu }.Concat(commands))
+        Run(new[] { "click Start", "click " + menu }.Concat(commands).ToArray());
+    }
+
+    protected static void Run(params string[] commands)
+    {
+        foreach (string command in commands)
         {
             Commands.Run(command);
         }
@@ -61,6 +67,20 @@ public abstract class EngineTest : IDisposable
     protected static string Sprite(string path)
     {
         return GameObject.Find(path).GetComponent<Image>().sprite?.name;
+    }
+
+    /// <summary>
+    /// Gives the test its own StreamingAssets folder, with the language file and a trial that began
+    /// the days before today, and returns it.
+    /// </summary>
+    protected string Assets(int trialBegan)
+    {
+        string assets = Path.Combine(folder, "StreamingAssets");
+        Directory.CreateDirectory(assets);
+        File.Copy(Path.Combine(Application.streamingAssetsPath, "Cytetor_Dictionary.xaml"), Path.Combine(assets, "Cytetor_Dictionary.xaml"));
+        File.WriteAllText(Path.Combine(assets, "trial.txt"), DateTime.Today.AddDays(-trialBegan).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+        Application.streamingAssetsPath = assets;
+        return assets;
     }
 
     public void Dispose()
