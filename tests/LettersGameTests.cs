@@ -209,10 +209,7 @@ public class LettersGameTests : EngineTest
         Play("Random", "Uppercase", "cs_CZ");
         for (int round = 0; round < 40 && SceneManager.GetActiveScene().name == "Letters Game"; round++)
         {
-            foreach (string command in new[] { "type abcdefghijklmnopqrstuvwx", "key Z y", "key Y z", "key Alpha3 š", "key Alpha4 č", "key Alpha5 ř", "key Alpha6 ž", "wait 2" })
-            {
-                Commands.Run(command);
-            }
+            Run("type abcdefghijklmnopqrstuvwx", "key Z y", "key Y z", "key Alpha3 š", "key Alpha4 č", "key Alpha5 ř", "key Alpha6 ž", "wait 2");
         }
 
         string[] played = Played("cs_CZ/Jakub");

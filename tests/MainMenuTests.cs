@@ -62,8 +62,9 @@ public class MainMenuTests : EngineTest
         string assets = Assets(0);
         foreach (string pdf in new[] { "Manual/en_US/manual.pdf", "Poster/en_US/a.pdf", "Poster/en_US/b.pdf", "Poster/cs_CZ/poster.pdf" })
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(assets, pdf)));
-            File.WriteAllText(Path.Combine(assets, pdf), "");
+            string file = Path.Combine(assets, pdf);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "");
         }
         Scenes.Start();
         Assert.False(Shown("Poster"));
