@@ -18,6 +18,7 @@ public abstract class EngineTest : IDisposable
 {
     protected readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
     protected readonly StringWriter printed = new StringWriter();
+    private readonly string home = Environment.GetEnvironmentVariable("HOME");
 
     protected EngineTest()
     {
@@ -64,6 +65,11 @@ public abstract class EngineTest : IDisposable
         return played;
     }
 
+    protected static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
     protected static string Sprite(string path)
     {
         return GameObject.Find(path).GetComponent<Image>().sprite?.name;
@@ -83,8 +89,21 @@ public abstract class EngineTest : IDisposable
         return assets;
     }
 
+    /// <summary>
+    /// Gives the test its own documents folder, as HOME/Documents, and returns the rewards' folder
+    /// in it.
+    /// </summary>
+    protected string Documents()
+    {
+        string documents = Path.Combine(folder, "home", "Documents");
+        Directory.CreateDirectory(documents);
+        Environment.SetEnvironmentVariable("HOME", Path.Combine(folder, "home"));
+        return Path.Combine(documents, "ABCMaestro");
+    }
+
     public void Dispose()
     {
+        Environment.SetEnvironmentVariable("HOME", home);
         Host.Reset(Path.Combine(folder, "PlayerPrefs.json"));
         Host.Out = Console.Out;
         Directory.Delete(folder, true);

@@ -6,11 +6,6 @@ using Xunit;
 
 public class MainMenuTests : EngineTest
 {
-    private static bool Shown(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
     [Fact]
     public void InTheTrialTheMenuAsksToRegisterAndToActivateTheTrialOnlineWhichTheServerRefuses()
     {

@@ -314,7 +314,7 @@ namespace Rewards
                 }
                 if (!ActiveUsername.Equals(name) || !oldName.ToUpper().Equals(nameField.text.ToUpper()))
                 {
-                    PlayerPrefs.SetString("username", nameField.text.ToUpper() + "-" + Guid.NewGuid());
+                    PlayerPrefs.SetString("username", (nameField.text + "-" + Guid.NewGuid()).ToUpper());
                 }
 
                 var rewardsJsonString = JsonUtility.ToJson(rewards, true);

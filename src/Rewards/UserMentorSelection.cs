@@ -181,7 +181,7 @@ namespace Rewards
         private void AddMentor()
         {
             var name = mentorName.GetComponent<TMP_InputField>().text.ToUpper();
-            activeMentor = name + "-" + Guid.NewGuid();
+            activeMentor = (name + "-" + Guid.NewGuid()).ToUpper();
             PlayerPrefs.SetString("mentor", activeMentor);
             mentors.Add(activeMentor);
             mentorsClean.Add(name);
