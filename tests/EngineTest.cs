@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Rewards;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -98,7 +99,7 @@ public abstract class EngineTest : IDisposable
         string documents = Path.Combine(folder, "home", "Documents");
         Directory.CreateDirectory(documents);
         Environment.SetEnvironmentVariable("HOME", Path.Combine(folder, "home"));
-        return Path.Combine(documents, "ABCMaestro");
+        return Path.Combine(documents, RewardManager.FolderName);
     }
 
     public void Dispose()
