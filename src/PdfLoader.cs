@@ -31,12 +31,12 @@ public class PdfLoader : MonoBehaviour
 
     public void LoadManual()
     {
-        Process.Start(userManualFilePath);
+        Process.Start(new ProcessStartInfo(userManualFilePath) { UseShellExecute = true });
     }
 
     public void LoadPoster()
     {
-        Process.Start(posterFilePath);
+        Process.Start(new ProcessStartInfo(posterFilePath) { UseShellExecute = true });
     }
 
     private bool ManualCheck()

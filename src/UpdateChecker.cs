@@ -40,7 +40,7 @@ public class UpdateChecker : MonoBehaviour
         // when it is false, the other checks are never reached.
         if (dialogActive && dialogComponent.DialogAnswer && dialogComponent.DialogPurpose == "update")
         {
-            Process.Start("https://downloads.example/abc-maestro/Windows/ABCMaestro.msi"); //If the update is detected, and the player pressed yes -> redirect them to the msi file.
+            Process.Start(new ProcessStartInfo("https://downloads.example/abc-maestro/Windows/ABCMaestro.msi") { UseShellExecute = true }); //If the update is detected, and the player pressed yes -> redirect them to the msi file.
             dialog.SetActive(false);
             dialogActive = false;
         }

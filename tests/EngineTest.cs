@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Rewards;
 using TMPro;
 using UnityEngine;
@@ -20,10 +21,16 @@ public abstract class EngineTest : IDisposable
     protected readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
     protected readonly StringWriter printed = new StringWriter();
     private readonly string home = Environment.GetEnvironmentVariable("HOME");
+    private readonly string path = Environment.GetEnvironmentVariable("PATH");
 
     protected EngineTest()
     {
         Directory.CreateDirectory(folder);
+        // What the game opens with the system's opener is written down by this xdg-open instead.
+        string opener = Path.Combine(folder, "xdg-open");
+        File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> '" + Path.Combine(folder, "opened.txt") + "'\n");
+        File.SetUnixFileMode(opener, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
         Host.Reset(Path.Combine(folder, "PlayerPrefs.json"));
         Host.Out = printed;
     }
@@ -102,9 +109,28 @@ public abstract class EngineTest : IDisposable
         return Path.Combine(documents, RewardManager.FolderName);
     }
 
+    /// <summary>
+    /// Whether the system's opener was asked to open the file or address, waiting up to five
+    /// seconds for it to start.
+    /// </summary>
+    protected bool Opened(string file)
+    {
+        string opened = Path.Combine(folder, "opened.txt");
+        for (int tries = 0; tries < 50; tries++)
+        {
+            if (File.Exists(opened) && File.ReadAllLines(opened).Contains(file))
+            {
+                return true;
+            }
+            Thread.Sleep(100);
+        }
+        return false;
+    }
+
     public void Dispose()
     {
         Environment.SetEnvironmentVariable("HOME", home);
+        Environment.SetEnvironmentVariable("PATH", path);
         Host.Reset(Path.Combine(folder, "PlayerPrefs.json"));
         Host.Out = Console.Out;
         Directory.Delete(folder, true);

@@ -64,13 +64,13 @@ public class MainMenuTests : EngineTest
         Scenes.Start();
         Assert.False(Shown("Poster"));
         Run("click Dialog/No", "click Manual");
-        Assert.Contains("start process '" + Path.Combine(assets, "Manual/en_US") + "/manual.pdf'", printed.ToString());
+        Assert.True(Opened(Path.Combine(assets, "Manual/en_US/manual.pdf")));
 
         PlayerPrefs.SetString("language", "cs_CZ");
         Run("click Settings", "click Back Button");
         Assert.False(Shown("Manual"));
         Commands.Run("click Poster");
-        Assert.Contains("/cs_CZ/poster.pdf'", printed.ToString());
+        Assert.True(Opened(Path.Combine(assets, "Poster/cs_CZ/poster.pdf")));
     }
 
     [Fact]

@@ -105,7 +105,7 @@ public class RewardsTests : EngineTest
         string pdf = Directory.GetFiles(pdfs).Single();
         Assert.Matches("^ANNA_" + DateTime.Now.Year + @"\d+_\d+\.pdf$", Path.GetFileName(pdf));
         Assert.Equal(1, new PdfReader(pdf).NumberOfPages);
-        Assert.Contains("start process '" + pdf + "'", printed.ToString());
+        Assert.True(Opened(pdf));
         Assert.Equal("Rewards", SceneManager.GetActiveScene().name);
 
         foreach (string id in new[] { "explore_letters", "choose", "alphabet", "random", "find_key", "type", "a_to_z_pictures", "missing_letter", "two_missing_letters",

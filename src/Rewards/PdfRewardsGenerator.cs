@@ -179,11 +179,11 @@ namespace Rewards
         }
 
         /// <summary>
-        /// Open the saved pdf after pdf dialog is finished, for windows.
+        /// Open the saved pdf with the system's handler after pdf dialog is finished.
         /// </summary>
         private void OnDisable()
         {
-            Process.Start(pdfPath);
+            Process.Start(new ProcessStartInfo(pdfPath) { UseShellExecute = true });
             pdfDialog.SetActive(false);
         }
 
