@@ -171,6 +171,12 @@ public class RewardsTests : EngineTest
         SaveName("Dora");
         Commands.Run("click Select");
         Assert.Equal("Select User", SceneManager.GetActiveScene().name);
+        string dora = PlayerPrefs.GetString("username", "?");
+        Commands.Run("click Back Button");
+        Assert.Equal("Rewards", SceneManager.GetActiveScene().name);
+        // Rewards started under the stand-in licence's Home type, which saves the name without its id.
+        PlayerPrefs.SetString("username", dora);
+        Host.LoadScene("Select User");
         TMP_Dropdown users = GameObject.Find("User").GetComponent<TMP_Dropdown>();
         TMP_Dropdown mentors = GameObject.Find("Mentor").GetComponent<TMP_Dropdown>();
         Assert.Equal(new[] { "ANNA", "DORA" }, users.options.Select(o => o.text).Order());

@@ -70,6 +70,9 @@ namespace Rewards
 
         private void Update()
         {
+            // NameManager.Start and NameEndEdit set EmptyName for an empty mentor field, which does not keep the user here.
+            NameManager.EmptyName = false;
+
             if (add && nameManager.PositiveAnswer)
             {
                 nameManager.PositiveAnswer = false;
