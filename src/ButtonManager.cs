@@ -2,7 +2,7 @@
  * Hover effect and label setup for a UI button. Pointer enter and exit toggle upscaling, and each
  * frame grows or shrinks the x and y scale by change units per second toward the configured
  * bounds. At Start it finds the shared Dictionary by tag and may set the label from the language's
- * interface strings, keyed by a lower-cased child object name.
+ * interface strings, keyed by buttonName or, where that is no key, a lower-cased child object name.
  */
 using UnityEngine;
 using TMPro;
@@ -87,7 +87,7 @@ public class ButtonManager : MonoBehaviour
         else
         {
             // Only when buttonName is not already an interface-string key is it replaced by the
-            // child's name; the text is then looked up with that new name.
+            // child's name; the text is then looked up with buttonName.
             if (!dictionary.cytetorLanguage.InterfaceStrings.ContainsKey(buttonName))
             {
                 if (transform.childCount == 0)
@@ -95,12 +95,12 @@ public class ButtonManager : MonoBehaviour
                     return;
                 }
                 buttonName = transform.GetChild(nameIndex).name.ToLower();
-                if(buttonText == null)
-                {
-                    return;
-                }
-                buttonText.text = dictionary.cytetorLanguage.InterfaceStrings[buttonName];
             }
+            if(buttonText == null)
+            {
+                return;
+            }
+            buttonText.text = dictionary.cytetorLanguage.InterfaceStrings[buttonName];
         }
     }
 }

@@ -91,7 +91,7 @@ public class UpdateChecker : MonoBehaviour
         {
             string onlineVersionUrl = "https://downloads.example/abc-maestro/Windows/version.txt"; // Link might need changes with new release
 
-            WebClient client = new WebClient();
+            using WebClient client = new WebClient();
 
             onlineVersion = client.DownloadString(onlineVersionUrl).Split('.');
         }

@@ -46,6 +46,15 @@ public class DictionaryTests : EngineTest
     }
 
     [Fact]
+    public void AnElementWithoutAnIdInTheLanguagesSectionIsSkipped()
+    {
+        string file = Path.Combine(Assets(0), "Cytetor_Dictionary.xaml");
+        File.WriteAllText(file, File.ReadAllText(file).Replace("<CytetorLanguage ID=\"en_US\"", "<Note /><CytetorLanguage ID=\"en_US\""));
+
+        Assert.Equal("English", BuildDictionary().cytetorLanguage.Name);
+    }
+
+    [Fact]
     public void EveryLanguageHoldsEveryInterfaceStringThatTheScriptsRead()
     {
         string src = Path.Combine(System.AppContext.BaseDirectory, "../../../../src");

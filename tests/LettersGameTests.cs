@@ -107,6 +107,10 @@ public class LettersGameTests : EngineTest
         Host.Frame();
         Assert.Null(GameObject.Find("C/Key Border(Clone)"));
         Assert.Equal(Color.grey, letter.color);
+        // A key that is not on the on-screen keyboard marks no key, nor the last one again.
+        Commands.Run("key KeypadEnter");
+        Assert.Equal("Row4", GameObject.Find("C").transform.parent.parent.name);
+        Assert.DoesNotContain("Exception", printed.ToString());
 
         Commands.Run("type a");
         Assert.Equal(Color.black, letter.color);

@@ -49,11 +49,16 @@ namespace CytetorKeyboard
             catch (Exception e)
             {
                 print(e.Message);
+                return;
             }
             Transform parent = this.selectedKey.transform;
             if (parent.childCount > 1)
             {
-                if (parent.childCount > 2 && parent.parent.name.Equals("Row1") && !isCzech) return;
+                if (parent.childCount > 2 && parent.parent.name.Equals("Row1") && !isCzech)
+                {
+                    this.selectedKeys.RemoveAt(this.selectedKeys.Count - 1);
+                    return;
+                }
             }
             this.EncapsulateKey();
             if (border)

@@ -126,7 +126,7 @@ namespace Rewards
                     PlayerPrefs.SetString("username", nameInput.text); 
                 }
 
-                if (keyboardReader.PressedKey == KeyCode.KeypadEnter || keyboardReader.PressedKey == KeyCode.Return && SceneManager.GetActiveScene().name.Equals("Rewards"))
+                if ((keyboardReader.PressedKey == KeyCode.KeypadEnter || keyboardReader.PressedKey == KeyCode.Return) && SceneManager.GetActiveScene().name.Equals("Rewards"))
                 {
                     CheckName();
                     keyboardReader.PressedKey = KeyCode.None;
@@ -198,10 +198,9 @@ namespace Rewards
                 questionDialog.GetComponent<Dialog>().SetMessageText("rewarding_name_warning", "", false);
                 dialogScript.DialogPurpose = "RewardingName";
                 nameDialogActive = true;
+                InvalidName = false;
+                EmptyName = false;
             }
-
-            InvalidName = false;
-            EmptyName = false;
         }
 
         /// <summary>

@@ -169,7 +169,7 @@ namespace Rewards
                 var id = field.transform.GetChild(1).name;
                 if (rewardsExists)
                 {
-                    ex.SetReward(id, i, dictionary.cytetorLanguage.InterfaceStrings[id], rewardsDictionary.ElementAt(i - 1).Value);
+                    ex.SetReward(id, i, dictionary.cytetorLanguage.InterfaceStrings[id], rewardsDictionary[rewards.Translator(id)]);
                 }
                 else
                 {

@@ -295,6 +295,10 @@ namespace Rewards
                     proUsers.Add(user.Substring(index + 1, user.Length - index - 6));
                 }
             }
+            if (!proUsers.Contains(activeUsername))
+            {
+                activeUsername = string.Empty;
+            }
             if (String.IsNullOrEmpty(activeUsername))
             {
                 if (proUsers.Count == 0)

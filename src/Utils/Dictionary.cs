@@ -335,7 +335,7 @@ namespace Utils
                                                     // Add throw.
                                                     cytetorLanguages.Add(innerReader.GetAttribute("ID"), innerReader.GetAttribute("Name"));
                                                 }
-                                                if (innerReader.GetAttribute("ID").Equals(language))
+                                                if (language.Equals(innerReader.GetAttribute("ID")))
                                                 {
                                                     // For the chosen language, all of its attributes, ID
                                                     // and Name included, are copied by attribute name;

@@ -253,6 +253,7 @@ namespace Words_Game
                 {
                     if (doubleCharSwitched)
                     {
+                        doubleCharSwitched = false;
                         Start();
 
                         return;
