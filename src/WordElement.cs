@@ -185,16 +185,16 @@ public partial class WordElement
                         imagePath = "Images/" + imgName;
                         image = Resources.Load<Sprite>("Images/" + imgName);
 
-                        foreach (KeyValuePair<string, string> item2 in dict.cytetorLanguage.ImageNames)
+                        foreach (KeyValuePair<string, string> imageNameEntry in dict.cytetorLanguage.ImageNames)
                         {
-                            if(item2.Key == imgName)
+                            if(imageNameEntry.Key == imgName)
                             {
-                                word = item2.Value;
+                                word = imageNameEntry.Value;
 
                                 // If the key has a follow-up key and the picture just loaded is
                                 // not its follow-up image, the flag is raised so the next call
                                 // shows the follow-up.
-                                if (item.Value.PossibleFollowUpKey == 0 || item.Value.PossibleFollowUpImageName == item2.Key)
+                                if (item.Value.PossibleFollowUpKey == KeyCode.None || item.Value.PossibleFollowUpImageName == imageNameEntry.Key)
                                     break;
                                 else
                                 {
@@ -287,18 +287,17 @@ public partial class WordElement
                     if (item.Key == KeyCode.H && !shorten)
                         followUp = true;
 
-                    foreach (KeyValuePair<string, string> item2 in dict.cytetorLanguage.ImageNames)
+                    foreach (KeyValuePair<string, string> imageNameEntry in dict.cytetorLanguage.ImageNames)
                     {
-                        if (item2.Key == imgName)
+                        if (imageNameEntry.Key == imgName)
                         {
-                            word = item2.Value;
+                            word = imageNameEntry.Value;
                             
                             // chElement changes only when the key has a follow-up and this picture
                             // is not it.
-                            if (item.Value.PossibleFollowUpKey == 0 || item.Value.PossibleFollowUpImageName == item2.Key)
+                            if (item.Value.PossibleFollowUpKey == KeyCode.None || item.Value.PossibleFollowUpImageName == imageNameEntry.Key)
                                 break;
 
-                            chElement = new KeyValuePair<KeyCode?, CytetorKey>();
                             chElement = item;
                             break;
                         }
@@ -328,13 +327,13 @@ public partial class WordElement
                 word = item.Value.ImageName;
             }
         }
-        foreach (KeyValuePair<string, string> item2 in dict.cytetorLanguage.ImageNames)
+        foreach (KeyValuePair<string, string> imageNameEntry in dict.cytetorLanguage.ImageNames)
         {
-            if (item2.Key == GameStates.GameWord)
+            if (imageNameEntry.Key == GameStates.GameWord)
             {
-                word = item2.Value;
-                imageName = item2.Key;
-                imagePath = "Images/" + item2.Key;
+                word = imageNameEntry.Value;
+                imageName = imageNameEntry.Key;
+                imagePath = "Images/" + imageNameEntry.Key;
             }
         }
 
@@ -368,8 +367,7 @@ public partial class WordElement
                 {
                     waitForSecondLetter = false;
                     doubleLetter += item.Value.ContentAudioName;
-                    string tempS = doubleLetter;
-                    return tempS.Substring(0, tempS.Length - 4);
+                    return doubleLetter.Substring(0, doubleLetter.Length - 4);
 
                 }
                 else
@@ -390,8 +388,8 @@ public partial class WordElement
                         }
                     }
                 
-                string temp = item.Value.ContentAudioName;
-                return temp.Substring(0, temp.Length - 4);
+                string audioName = item.Value.ContentAudioName;
+                return audioName.Substring(0, audioName.Length - 4);
             }
 
             // A Czech letter that matches a key's special content uses that key's special audio.
@@ -417,20 +415,20 @@ public partial class WordElement
         {
             if (item.Value.ImageName == imagePath.Substring(7))
             {
-                string tempString = item.Value.ImageAudioName; 
-                return tempString.Substring(0, tempString.Length - 4);
+                string audioName = item.Value.ImageAudioName; 
+                return audioName.Substring(0, audioName.Length - 4);
             }
 
             if (item.Value.PossibleFollowUpImageName == imagePath.Substring(7))
             {
-                string tempString = item.Value.PossibleFollowUpImageAudioName; 
-                return tempString.Substring(0, tempString.Length - 4);
+                string audioName = item.Value.PossibleFollowUpImageAudioName; 
+                return audioName.Substring(0, audioName.Length - 4);
             }
 
             if(item.Value.SpecialImageName == imagePath.Substring(7))
             {
-                string tempString = item.Value.SpecialImageAudioName; 
-                return tempString.Substring(0, tempString.Length - 4);
+                string audioName = item.Value.SpecialImageAudioName; 
+                return audioName.Substring(0, audioName.Length - 4);
             }
         }
         return " ";
