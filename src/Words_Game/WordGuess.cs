@@ -109,7 +109,7 @@ namespace Words_Game
                 doubleChar = "";
                 CytetorKey previousKey = new CytetorKey();
                 CytetorKey key = new CytetorKey();
-                bool flag = false;
+                bool keyNotFound = false;
 
                 try
                 {
@@ -123,10 +123,10 @@ namespace Words_Game
                 }
                 catch
                 {
-                    flag = true;
+                    keyNotFound = true;
                 }
 
-                if ((!flag &&
+                if ((!keyNotFound &&
                      key.PossibleFollowUpKey != default(KeyCode) &&
                      firstMissing + 1 < word.Length &&
                      dictionary.cytetorLanguage.CytetorKeyDictionary[key.PossibleFollowUpKey].Content.Equals(
@@ -171,14 +171,14 @@ namespace Words_Game
             {
                 CytetorKey previousKey = new CytetorKey();
                 CytetorKey key = new CytetorKey();
-                CytetorKey differentKey = new CytetorKey();
-                CytetorKey swapKey = new CytetorKey();
+                CytetorKey keyBeforeSecond = new CytetorKey();
+                CytetorKey secondKey = new CytetorKey();
                 doubleCharBuffer = "";
                 currentLetter = -1;
 
                 firstMissing = UnityEngine.Random.Range(0, word.Length);
 
-                bool secondFlag = false;
+                bool pickAgain = false;
 
                 do
                 {
@@ -187,31 +187,31 @@ namespace Words_Game
                     {
                         try
                         {
-                            swapKey = dictionary.cytetorLanguage.CytetorKeyDictionary.Values.Single(o =>
+                            secondKey = dictionary.cytetorLanguage.CytetorKeyDictionary.Values.Single(o =>
                                 o.Content.Equals(word[secondMissing].ToString().ToUpper()));
                             if (secondMissing > 0)
                             {
-                                differentKey = dictionary.cytetorLanguage.CytetorKeyDictionary.Values.Single(o =>
+                                keyBeforeSecond = dictionary.cytetorLanguage.CytetorKeyDictionary.Values.Single(o =>
                                     o.Content.Equals(word[secondMissing - 1].ToString().ToUpper()));
                             }
                         }
                         catch
                         {
-                            secondFlag = true;
+                            pickAgain = true;
                             continue;
                         }
 
-                        if (swapKey.PossibleFollowUpKey != default(KeyCode) ||
-                            (secondMissing > 0 && differentKey.PossibleFollowUpKey != default(KeyCode)))
+                        if (secondKey.PossibleFollowUpKey != default(KeyCode) ||
+                            (secondMissing > 0 && keyBeforeSecond.PossibleFollowUpKey != default(KeyCode)))
                         {
-                            secondFlag = true;
+                            pickAgain = true;
                         }
                         else
                         {
-                            secondFlag = false;
+                            pickAgain = false;
                         }
                     }
-                } while (firstMissing == secondMissing | secondFlag);
+                } while (firstMissing == secondMissing | pickAgain);
 
                 var swapMissing = firstMissing;
                 if (firstMissing > secondMissing)
@@ -226,7 +226,7 @@ namespace Words_Game
                                 word.Substring(firstMissing + 1, (secondMissing - firstMissing - 1)) + "_" +
                                 word.Substring(secondMissing + 1, (word.Length - 1 - secondMissing));
 
-                bool thirdFlag = false;
+                bool keyNotFound = false;
                 try
                 {
                     key = dictionary.cytetorLanguage.CytetorKeyDictionary.Values.Single(o =>
@@ -239,10 +239,10 @@ namespace Words_Game
                 }
                 catch
                 {
-                    thirdFlag = true;
+                    keyNotFound = true;
                 }
 
-                if ((!thirdFlag &&
+                if ((!keyNotFound &&
                      key.PossibleFollowUpKey != default(KeyCode) &&
                      swapMissing + 1 < word.Length &&
                      dictionary.cytetorLanguage.CytetorKeyDictionary[key.PossibleFollowUpKey].Content.Equals(
@@ -409,10 +409,10 @@ namespace Words_Game
             }
         }
 
-        private void SelectCzechSpecial(bool wBorder = false)
+        private void SelectCzechSpecial(bool border = false)
         {
-            cytetorKeyboard.SelectKey(KeyCode.LeftShift.ToString(), true, wBorder);
-            cytetorKeyboard.SelectKey(KeyCode.Plus.ToString(), true, wBorder);
+            cytetorKeyboard.SelectKey(KeyCode.LeftShift.ToString(), true, border);
+            cytetorKeyboard.SelectKey(KeyCode.Plus.ToString(), true, border);
         }
 
         private void DoubleCharControl()
@@ -660,9 +660,9 @@ namespace Words_Game
             if (playDoubleAudio)
             {
                 playDoubleAudio = false;
-                String dString = doubleElement.Value.PossibleFollowUpContentAudioName;
+                String followUpAudioName = doubleElement.Value.PossibleFollowUpContentAudioName;
                 audio.PlayOneShot((AudioClip) Resources.Load(languageAndVoice +
-                                                             dString.Substring(0, dString.Length - 4)));
+                                                             followUpAudioName.Substring(0, followUpAudioName.Length - 4)));
             }
             else
             {

@@ -504,10 +504,10 @@ namespace Activities.First_Exercise
             }
         }
 
-        private void SelectCzechSpecial(bool wBorder = false)
+        private void SelectCzechSpecial(bool border = false)
         {
-            cytetorKeyboard.SelectKey(KeyCode.LeftShift.ToString(), true, wBorder);
-            cytetorKeyboard.SelectKey(KeyCode.Plus.ToString(), true, wBorder);
+            cytetorKeyboard.SelectKey(KeyCode.LeftShift.ToString(), true, border);
+            cytetorKeyboard.SelectKey(KeyCode.Plus.ToString(), true, border);
         }
 
         public override void SetFont()
