@@ -86,7 +86,7 @@ namespace Activities.First_Exercise
 			else if (inputString.Length > 0)
 			{
 				inputString = string.Empty;
-				keyboardReader.PressedKey = 0;
+				keyboardReader.PressedKey = KeyCode.None;
 				return;
 			}
 			UpdateControl();
@@ -375,7 +375,7 @@ namespace Activities.First_Exercise
 			CytetorKey key;
 			do
 			{
-				CytetorKey thirdKey;
+				CytetorKey nextKey;
 				if (nextIsFollowUp)
 				{
 					followUpLetter = dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value.PossibleFollowUpKey;
@@ -404,9 +404,9 @@ namespace Activities.First_Exercise
 					if (dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value.PossibleFollowUpKey == KeyCode.None)
 					{
 						key = dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex).Value;
-						thirdKey = dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex + 1).Value;
+						nextKey = dictionary.cytetorLanguage.CytetorKeyDictionary.ElementAt(currentIndex + 1).Value;
 						followUpKey = false;
-						if (key.KeyType != CytetorKeyType.Consonant && key.KeyType != CytetorKeyType.Vowel && thirdKey.KeyType != CytetorKeyType.Consonant && thirdKey.KeyType != CytetorKeyType.Vowel)
+						if (key.KeyType != CytetorKeyType.Consonant && key.KeyType != CytetorKeyType.Vowel && nextKey.KeyType != CytetorKeyType.Consonant && nextKey.KeyType != CytetorKeyType.Vowel)
 						{
 							StartCoroutine(WaitForNextLetter(true));
 							return;
