@@ -110,18 +110,18 @@ namespace Rewards
         {
             if (RewardsPopulated)
             {
-                RenderTexture temp = new RenderTexture(resWidth, resHeight, 24);
-                camera.targetTexture = temp;
+                RenderTexture renderTexture = new RenderTexture(resWidth, resHeight, 24);
+                camera.targetTexture = renderTexture;
                 screenShot = new Texture2D(resWidth, resHeight, TextureFormat.RGB24, false);
 
                 camera.Render();
 
-                RenderTexture.active = temp;
+                RenderTexture.active = renderTexture;
                 screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
 
                 camera.targetTexture = null;
                 RenderTexture.active = null; 
-                Destroy(temp);
+                Destroy(renderTexture);
                 var bytes = screenShot.EncodeToPNG();
 
                 RewardsPopulated = false;
@@ -156,18 +156,18 @@ namespace Rewards
                 resHeight = resWidth;
                 resWidth = swap;
 
-                RenderTexture temp = new RenderTexture(resWidth, resHeight, 24);
-                camera.targetTexture = temp;
+                RenderTexture renderTexture = new RenderTexture(resWidth, resHeight, 24);
+                camera.targetTexture = renderTexture;
                 print(certificateCanvas.GetComponent<RectTransform>().rect);
                 screenShot = new Texture2D(resWidth, resHeight, TextureFormat.RGB24, false);
                 camera.Render();
 
-                RenderTexture.active = temp;
+                RenderTexture.active = renderTexture;
                 screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
 
                 camera.targetTexture = null;
                 RenderTexture.active = null;
-                Destroy(temp); 
+                Destroy(renderTexture); 
 
                 var bytes = screenShot.EncodeToPNG();
 
@@ -207,7 +207,7 @@ namespace Rewards
         private void SaveImageAsPdf(byte[] bytes, int width = 600)
         {
             //create folder if not exists
-            var path = RewardManager.UserRewardsPath + "Reward PDFs/";
+            var path = RewardManager.UserRewardsPath + RewardPDFFolder + "/";
             if (!Directory.Exists(path)) Directory.CreateDirectory(path);
 
             //create image from screenshot
@@ -235,36 +235,36 @@ namespace Rewards
         private void AppendImageToPdf(byte[] bytes, int width = 600)
         {
             //set folder if not exists
-            var path = RewardManager.UserRewardsPath + "Reward PDFs/";
+            var path = RewardManager.UserRewardsPath + RewardPDFFolder + "/";
             if (!Directory.Exists(path)) Directory.CreateDirectory(path);
 
             // Create document to save.
             Document document = new Document(PageSize.A4);
 
             //create image from static memory
-            Image image = Image.GetInstance(rewardBytes);
+            Image rewardsImage = Image.GetInstance(rewardBytes);
             //create second image from screenshot
-            Image image2 = Image.GetInstance(bytes);
+            Image certificateImage = Image.GetInstance(bytes);
                   
             PdfWriter.GetInstance(document, new FileStream(pdfPath, FileMode.Create));
             document.Open();
 
             //Add image with scaling to document's size.
-            image.ScaleToFit(document.PageSize.Width, document.PageSize.Height);
+            rewardsImage.ScaleToFit(document.PageSize.Width, document.PageSize.Height);
             //put scaled image on top-left
-            image.SetAbsolutePosition(0, 0);
-            document.Add(image);
+            rewardsImage.SetAbsolutePosition(0, 0);
+            document.Add(rewardsImage);
 
             //set second page as landscape
             document.SetPageSize(PageSize.A4.Rotate());
             document.NewPage();
 
             //Add second image with scaling to landscape document's size.
-            image2.ScaleToFit(document.PageSize.Width, document.PageSize.Height);
+            certificateImage.ScaleToFit(document.PageSize.Width, document.PageSize.Height);
             //put scaled image on top-left
-            image2.SetAbsolutePosition(0, 0);
+            certificateImage.SetAbsolutePosition(0, 0);
 
-            document.Add(image2);
+            document.Add(certificateImage);
             document.Close();
 
             certificateCanvas.SetActive(false);
