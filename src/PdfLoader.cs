@@ -56,11 +56,11 @@ public class PdfLoader : MonoBehaviour
                 string playerPrefsName = PlayerPrefs.GetString("language", "en_US").ToLower();
                 if (directoryName == playerPrefsName)
                 {
-                    string[] testFiles = Directory.GetFiles(directory, "*.pdf");
+                    string[] pdfFiles = Directory.GetFiles(directory, "*.pdf");
                     // A folder with zero PDFs, or with more than one, counts as no file.
-                    if (testFiles.Length == 1)
+                    if (pdfFiles.Length == 1)
                     {
-                        userManualFilePath = testFiles[0];
+                        userManualFilePath = pdfFiles[0];
                         manualExists = true;
                     }
                 }
@@ -79,11 +79,11 @@ public class PdfLoader : MonoBehaviour
     /// </summary>
     private bool PosterCheck()
     {
-        string manualFolderPath = Application.streamingAssetsPath + "/Poster/";
+        string posterFolderPath = Application.streamingAssetsPath + "/Poster/";
 
         try
         {
-            string[] directories = Directory.GetDirectories(manualFolderPath);
+            string[] directories = Directory.GetDirectories(posterFolderPath);
 
             foreach (string directory in directories)
             {
@@ -92,10 +92,10 @@ public class PdfLoader : MonoBehaviour
                 string playerPrefsName = PlayerPrefs.GetString("language", "en_US").ToLower();
                 if (directoryName == playerPrefsName)
                 {
-                    string[] testFiles = Directory.GetFiles(directory, "*.pdf");
-                    if (testFiles.Length == 1)
+                    string[] pdfFiles = Directory.GetFiles(directory, "*.pdf");
+                    if (pdfFiles.Length == 1)
                     {
-                        posterFilePath = testFiles[0];
+                        posterFilePath = pdfFiles[0];
                         posterExists = true;
                     }
                 }
