@@ -140,21 +140,21 @@ namespace CytetorKeyboard
             foreach(GameObject cytetorKey in this.cytetorKeys)
             {
                 KeyCode keyCode;
-                Utils.CytetorKey cytetorKey2;
+                Utils.CytetorKey key;
                 try
                 {
                     if (isCzech && cytetorKey.name.Contains("Alpha"))
                     {
-                        cytetorKey2 = this.dictionary.cytetorLanguage.CytetorKeyDictionary[(KeyCode)Enum.Parse(typeof(KeyCode), cytetorKey.name)];
+                        key = this.dictionary.cytetorLanguage.CytetorKeyDictionary[(KeyCode)Enum.Parse(typeof(KeyCode), cytetorKey.name)];
                         TextMeshProUGUI text = cytetorKey.GetComponentInChildren<TextMeshProUGUI>();
-                        text.text = cytetorKey2.DigitInDigitLetter;
+                        text.text = key.DigitInDigitLetter;
                         RectTransform digitLetterRec = cytetorKey.transform.GetChild(1).gameObject.GetComponent<RectTransform>();
                             
                         text.alignment = TextAlignmentOptions.Left;
                         text.margin = new Vector4(8, 0, 0, 0);
                         GameObject digitName = cytetorKey.transform.GetChild(0).gameObject;
                         digitName.SetActive(true);
-                        digitName.GetComponent<TextMeshProUGUI>().text = cytetorKey2.Content;
+                        digitName.GetComponent<TextMeshProUGUI>().text = key.Content;
                     }
                     else
                     {
@@ -163,15 +163,15 @@ namespace CytetorKeyboard
                         {
                             cytetorKey.name = "Not Selectable";
                         }
-                        cytetorKey2 = dictionary.cytetorLanguage.CytetorKeyDictionary[keyCode];
-                        cytetorKey.GetComponentInChildren<TextMeshProUGUI>().text = cytetorKey2.Content;
+                        key = dictionary.cytetorLanguage.CytetorKeyDictionary[keyCode];
+                        cytetorKey.GetComponentInChildren<TextMeshProUGUI>().text = key.Content;
                     }
                 }
                 catch
                 {
                     continue;
                 }
-                switch (cytetorKey2.KeyType)
+                switch (key.KeyType)
                 {
                     case CytetorKeyType.Consonant:
                         cytetorKey.GetComponent<Image>().material = this.blueKey;
