@@ -16,7 +16,7 @@ public class NumberElement
     private string imagePath;
     private string audioPath;
     private string gameMode;
-    private string language;
+    private string languageAndVoice;
     private Utils.Dictionary dict;
     private AudioClip audio;
 
@@ -33,8 +33,8 @@ public class NumberElement
         dict = dictionary;
         isCzech = PlayerPrefs.GetString("language", "en_US").Equals("cs_CZ");
         
-        language = "Audio/" + PlayerPrefs.GetString("language", "en_US") + "/" +
-                   PlayerPrefs.GetString("voice", "Cameron") + "/";
+        languageAndVoice = "Audio/" + PlayerPrefs.GetString("language", "en_US") + "/" +
+                           PlayerPrefs.GetString("voice", "Cameron") + "/";
         gameMode = Utils.GameStates.GameName;
 
         numberOfElements = CountElements();
@@ -46,13 +46,13 @@ public class NumberElement
     private int CountElements()
     {
         int num = -1;
-        foreach (var voice in dict.cytetorLanguage.CytetorKeyDictionary)
+        foreach (var keyPair in dict.cytetorLanguage.CytetorKeyDictionary)
         {
-            if (voice.Value.KeyType == Utils.CytetorKeyType.Digit)
+            if (keyPair.Value.KeyType == Utils.CytetorKeyType.Digit)
         {
             num++;
         }
-            else if (isCzech && voice.Value.KeyType == Utils.CytetorKeyType.DigitLetter)
+            else if (isCzech && keyPair.Value.KeyType == Utils.CytetorKeyType.DigitLetter)
             {
                 num++;
             }
@@ -121,14 +121,14 @@ public class NumberElement
     {
         int number = 0;
         
-        foreach (var voice in dict.cytetorLanguage.CytetorKeyDictionary)
+        foreach (var keyPair in dict.cytetorLanguage.CytetorKeyDictionary)
         {
-            if (voice.Value.KeyType == Utils.CytetorKeyType.Digit)
+            if (keyPair.Value.KeyType == Utils.CytetorKeyType.Digit)
             {
                 if (number == numberOfCurrentElement)
                 {
-                    imagePath = "Images/" + voice.Value.ImageName;
-                    audioPath = language + voice.Value.AudioName.Substring(0, voice.Value.AudioName.Length - 4);
+                    imagePath = "Images/" + keyPair.Value.ImageName;
+                    audioPath = languageAndVoice + keyPair.Value.AudioName.Substring(0, keyPair.Value.AudioName.Length - 4);
                     audio = Resources.Load<AudioClip>(audioPath);
                     elementID = (number + 1).ToString();
                     image = Resources.Load<Sprite>(imagePath);
@@ -141,12 +141,12 @@ public class NumberElement
 
                 number++;
             }
-            else if (isCzech && voice.Value.KeyType == Utils.CytetorKeyType.DigitLetter)
+            else if (isCzech && keyPair.Value.KeyType == Utils.CytetorKeyType.DigitLetter)
             {
                 if (number == numberOfCurrentElement)
                 {
-                    imagePath = "Images/" + voice.Value.ImageName;
-                    audioPath = language + voice.Value.AudioName.Substring(0, voice.Value.AudioName.Length - 4);
+                    imagePath = "Images/" + keyPair.Value.ImageName;
+                    audioPath = languageAndVoice + keyPair.Value.AudioName.Substring(0, keyPair.Value.AudioName.Length - 4);
                     audio = Resources.Load<AudioClip>(audioPath);
                     elementID = (number + 1).ToString();
                     image = Resources.Load<Sprite>(imagePath);
