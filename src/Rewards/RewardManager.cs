@@ -165,15 +165,15 @@ namespace Rewards
             var i = 1;
             foreach (var field in fields)
             {
-                var ex = field.GetComponent<RewardElement>();
+                var rewardElement = field.GetComponent<RewardElement>();
                 var id = field.transform.GetChild(1).name;
                 if (rewardsExists)
                 {
-                    ex.SetReward(id, i, dictionary.cytetorLanguage.InterfaceStrings[id], rewardsDictionary[rewards.Translator(id)]);
+                    rewardElement.SetReward(id, i, dictionary.cytetorLanguage.InterfaceStrings[id], rewardsDictionary[rewards.Translator(id)]);
                 }
                 else
                 {
-                    ex.SetReward(id, i, dictionary.cytetorLanguage.InterfaceStrings[id], RewardState.Unrewarded);
+                    rewardElement.SetReward(id, i, dictionary.cytetorLanguage.InterfaceStrings[id], RewardState.Unrewarded);
                 }
 
                 i++;
@@ -209,12 +209,12 @@ namespace Rewards
                     break;
             }
 
-            foreach (var propertyInfo in typeof(Rewards).GetFields())
+            foreach (var fieldInfo in typeof(Rewards).GetFields())
             {
-                if (propertyInfo.Name.Equals(rewards.Translator(chosenRewardElement.reward.id)))
+                if (fieldInfo.Name.Equals(rewards.Translator(chosenRewardElement.reward.id)))
                 {
                     rewardsDictionary[chosenRewardElement.reward.id] = rewardState;
-                    propertyInfo.SetValue(rewards, rewardState.ToString());
+                    fieldInfo.SetValue(rewards, rewardState.ToString());
                     break;
                 }
             }
