@@ -107,13 +107,13 @@ public class LoadRiddle : MonoBehaviour
                 -step * sortedList[currentIndexOfWord].Length / 2f + step / 2f;
             
             int count = 0;
-            string temp = sortedList[currentIndexOfWord];
+            string word = sortedList[currentIndexOfWord];
             
-            foreach (var t in temp)
+            foreach (var letter in word)
             {
                 foreach (var element in dictionary.cytetorLanguage.CytetorKeyDictionary)
                 {
-                    if (element.Value.Content == t.ToString().ToUpper())
+                    if (element.Value.Content == letter.ToString().ToUpper())
                     {
                         count++;
                         GameObject riddleElement =
@@ -122,7 +122,7 @@ public class LoadRiddle : MonoBehaviour
 
                         riddleElement.transform.localScale = new Vector3(scale, scale);
                         
-                        string imageName = isCzech && Activities.CzechSpecialKeys.SpecialAlphaKeys.ContainsValue(t.ToString().ToUpper()) ? element.Value.SpecialImageName : element.Value.ImageName;
+                        string imageName = isCzech && Activities.CzechSpecialKeys.SpecialAlphaKeys.ContainsValue(letter.ToString().ToUpper()) ? element.Value.SpecialImageName : element.Value.ImageName;
                             
                         riddleElement.transform.Find("Riddle Image").GetComponent<Image>().sprite =
                             Resources.Load<Sprite>("Images/" + imageName);
