@@ -133,8 +133,7 @@ public class SettingsManager : MonoBehaviour
         if (Screen.fullScreen && setting == 2) 
         {
             Resolution max = myResolutions[myResolutions.Length - 1];
-            int newHeight = (int)(max.height * 0.7);
-            Screen.SetResolution((int)(max.width * 0.7), newHeight, false);
+            Screen.SetResolution((int)(max.width * 0.7), (int)(max.height * 0.7), false);
         }
         else if(!Screen.fullScreen && setting == 1) 
         {

@@ -82,10 +82,9 @@ namespace Utils
             var reso = Screen.resolutions;
             if (Screen.fullScreen)
             {
-                var minResolution = reso[reso.Length - 1];
-                var minHeightValue = (int)(minResolution.height * 0.7);
+                var maxResolution = reso[reso.Length - 1];
                 // Windowed at 70% of the last resolution, e.g. 1920x1080 gives 1344x756.
-                Screen.SetResolution((int)(minResolution.width * 0.7), minHeightValue, false);
+                Screen.SetResolution((int)(maxResolution.width * 0.7), (int)(maxResolution.height * 0.7), false);
             }
             else
             {
