@@ -157,7 +157,6 @@ public class Dialog : MonoBehaviour
     private void DarkenBackground()
     {
         shade.SetActive(true);
-        shade.SetActive(true);
     }
 
     private void UnDarkenBackground()
