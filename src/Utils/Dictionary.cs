@@ -109,7 +109,7 @@ namespace Utils
                                     // The section's element name, not its ID, picks the parser
                                     // below; a section with any other name is read through but
                                     // adds nothing.
-                                    string value = innerReader.Name;
+                                    string sectionName = innerReader.Name;
                                     while (innerReader.MoveToNextAttribute())
                                     {
                                         // Moves across the section's own attributes until it
@@ -131,7 +131,7 @@ namespace Utils
                                                     Dictionary<string, string> secondaryItems = new Dictionary<string, string>();
                                                     while (innerReader.MoveToNextAttribute())
                                                     {
-                                                        switch (value)
+                                                        switch (sectionName)
                                                         {
                                                             case "CytetorSpellImageCollection":
                                                                 // Attribute values are collected in document order,
@@ -161,7 +161,7 @@ namespace Utils
                                                         }
                                                     }
 
-                                                    switch (value)
+                                                    switch (sectionName)
                                                     {
                                                         case "CytetorSpellImageCollection":
                                                             // Expects at least three attributes in word, image,
