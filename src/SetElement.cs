@@ -15,9 +15,9 @@ public class SetElement : MonoBehaviour
         return imagePath;
     }
 
-    public void SetElementProperties(string imP) // setImage
+    public void SetElementProperties(string imageName) // setImage
     {
-        imagePath = imP;
+        imagePath = imageName;
         image.sprite = Resources.Load<Sprite>("Images/" + imagePath);
     }
 
